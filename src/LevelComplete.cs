@@ -1,0 +1,103 @@
+using System;
+
+using UnityEngine;
+
+using DG.Tweening;
+
+using GameAnalyticsSDK;
+
+public class LevelComplete : MonoBehaviour
+{
+	void OnEnable()
+	{
+		if (SoundController.IsSoundActive ()) {
+			SoundController.SharedController().PlayGameWonSound();
+		}
+	}
+
+	public void OnClickMainMenuButton ()
+	{
+
+
+		//Sound Controller
+		if (SoundController.IsSoundActive ()) {
+			SoundController.SharedController ().ButtonClickSound ();
+		}
+
+		// The choice of screen to remove uses the last unlocked level, not the level just played,
+		// so crossing from 20 to 21 removes the scene for levels above 20.
+		HideLevelCompleteUI (delegate {
+
+			int currlvl = GamePlayController.SharedController().GetLastUnlockLevel();
+
+			if(currlvl>20){
+				GamePlayController.SharedController().RemoveGamePlayScene();
+
+			}else{
+				GamePlayController.SharedController().RemoveGamePlayEasyLevels();
+			}
+			GamePlayController.SharedController().CreateLevelSelectionScreen();
+		});
+
+	}
+
+	public void OnClickNextButton ()
+	{	  
+
+
+
+		//Sound Controller
+		if (SoundController.IsSoundActive ()) {
+			SoundController.SharedController ().ButtonClickSound ();
+		}
+
+		HideLevelCompleteUI (delegate {
+			// Next starts the last unlocked level, which is assumed to be the one just unlocked.
+			int currlvl = GamePlayController.SharedController().GetLastUnlockLevel();
+			if(currlvl>20){
+				GamePlayController.SharedController().StartGameOnLevelPressed(currlvl);
+			}else{
+				GamePlayController.SharedController().StartEasyLevel(currlvl);
+			}
+		});
+
+	}
+
+	public void RestartLevel()
+	{
+		//Sound Controller
+		if (SoundController.IsSoundActive ()) {
+			SoundController.SharedController ().ButtonClickSound ();
+		}
+
+		HideLevelCompleteUI (delegate {
+			// Restart goes to the unlocked level minus one, the level just won if winning unlocked
+			// exactly one new level.
+			int currlvl = GamePlayController.SharedController().GetLastUnlockLevel();
+			if(currlvl>20){
+				GamePlayController.SharedController().StartGameOnLevelPressed(currlvl-1);
+			}else{
+				GamePlayController.SharedController().StartEasyLevel(currlvl-1);
+			}
+		});
+	}
+
+	void HideLevelCompleteUI (Action Callback)
+	{
+		// Slides the Placeholder 1100 units right over 0.2 s, then deactivates and invokes the
+		// callback.
+		Vector3 pos = FindDeepChildTransform.FindChildTransform (transform, "Placeholder").localPosition;
+		pos = new Vector3 (pos.x + 1100, pos.y, 0);
+		FindDeepChildTransform.FindChildTransform (transform, "Placeholder").DOLocalMove (pos, 0.2f).OnComplete (delegate {
+			gameObject.SetActive (false);
+			if (Callback != null)
+				Callback ();
+		});
+	}
+
+	void OnDisable()
+	{
+		// Resets the slid Placeholder so the next enable starts centred.
+		FindDeepChildTransform.FindChildTransform (transform, "Placeholder").localPosition = Vector3.zero;
+	}
+}
