@@ -314,8 +314,8 @@ public class GamePlayEasyLevels : MonoBehaviour {
 			SoundController.SharedController ().ButtonClickSound ();
 		}
 
-		// The loading panel stays up until a purchase callback calls HideNoAdsButtonOnRemoveAds,
-		// or until initialization fails.
+		// The loading panel closes when a purchase callback calls HideNoAdsButtonOnRemoveAds,
+		// when the purchase fails, or when initialization fails.
 		SetLoadingPanel (true);
 		if (UnityInAppsIntegration.isInitialized) {
 			loadingPanel.ShowLoadingPanelMessage ("Processing...");

@@ -34,6 +34,7 @@ public class LevelsData : MonoBehaviour
         {
             ReadLevelsDataFromPlist();
             ReadNewFormatLevelsDataFromPlist();
+            TotalLevels = levelsList.Count + levelsListNewFormatList.Count;
         }));
     }
 
