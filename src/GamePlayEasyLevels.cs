@@ -131,7 +131,7 @@ public class GamePlayEasyLevels : MonoBehaviour {
 				// The hint position is read after reparenting, from the object's world position
 				// under the panel.
 				StartCoroutine (ShowHint (FindDeepChildTransform.FindChildTransform (TutorialPanel.transform, objectName).position));
-				CanMove.OnBallPressed = delegate {
+				BallsMovement.OnBallPressed = delegate {
 					HideHint();
 				};
 			}

@@ -24,11 +24,10 @@ public class LevelComplete : MonoBehaviour
 			SoundController.SharedController ().ButtonClickSound ();
 		}
 
-		// The choice of screen to remove uses the last unlocked level, not the level just played,
-		// so crossing from 20 to 21 removes the scene for levels above 20.
+		// The screen to remove is the one of the level just played.
 		HideLevelCompleteUI (delegate {
 
-			int currlvl = GamePlayController.SharedController().GetLastUnlockLevel();
+			int currlvl = GamePlayController.SharedController().CurrentLevel;
 
 			if(currlvl>20){
 				GamePlayController.SharedController().RemoveGamePlayScene();
@@ -71,13 +70,12 @@ public class LevelComplete : MonoBehaviour
 		}
 
 		HideLevelCompleteUI (delegate {
-			// Restart goes to the unlocked level minus one, the level just won if winning unlocked
-			// exactly one new level.
-			int currlvl = GamePlayController.SharedController().GetLastUnlockLevel();
+			// Restart replays the level just played.
+			int currlvl = GamePlayController.SharedController().CurrentLevel;
 			if(currlvl>20){
-				GamePlayController.SharedController().StartGameOnLevelPressed(currlvl-1);
+				GamePlayController.SharedController().StartGameOnLevelPressed(currlvl);
 			}else{
-				GamePlayController.SharedController().StartEasyLevel(currlvl-1);
+				GamePlayController.SharedController().StartEasyLevel(currlvl);
 			}
 		});
 	}

@@ -8,8 +8,7 @@ public class LevelFail : MonoBehaviour
 {
 	void OnEnable()
 	{
-		// The lose sound is gated by the music setting, not the sound setting.
-		if (SoundController.IsMusicActive ()) {
+		if (SoundController.IsSoundActive ()) {
 			SoundController.SharedController().PlayGameLoseSound();
 		}
 	}
@@ -23,8 +22,8 @@ public class LevelFail : MonoBehaviour
 
 		HideLevelFailedUI (delegate {
 			
-			// Restart and menu use CurrentLevel, unlike LevelComplete, which uses the last
-			// unlocked level.
+			// Restart and menu use CurrentLevel, as LevelComplete's do; only its Next uses the
+			// last unlocked level.
 			int currlvl = GamePlayController.SharedController().CurrentLevel;
 
 			//Start Same Level

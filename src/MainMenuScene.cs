@@ -50,12 +50,9 @@ public class MainMenuScene : MonoBehaviour {
         ResetAnimation();
         StartAnimation();
 
-        // Toggles are synced to saved settings only before the tutorial has been shown.
-        if (!GamePlayController.HasTutorialShown())
-        {
-            musicToggle.isOn = SoundController.IsMusicActive();
-            soundToggle.isOn = SoundController.IsSoundActive();
-        }
+        // Toggles are synced to saved settings.
+        musicToggle.isOn = SoundController.IsMusicActive();
+        soundToggle.isOn = SoundController.IsSoundActive();
         if (SoundController.IsMusicActive())
         {
             SoundController.SharedController().PlayMusic(SoundController.SharedController().MainMenuClip);
