@@ -78,6 +78,8 @@ public class BoardTests : GameTest
 	{
 		Unlock(21);
 		Tap("Play", "Level21");
+		Assert.True(Shown("GamePlayScene") && !Shown("GamePlayEasyLevels"));
+		Assert.Equal("9", Text("MovesText"));
 		Assert.Equal(new[] { "BallRed", "", "BallGreen", "BallBlue" }, new[] { At(1), At(2), At(3), At(4) });
 		Tap("BallRed");
 		Assert.Equal(new[] { "", "BallRed" }, new[] { At(1), At(2) });

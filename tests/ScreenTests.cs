@@ -28,16 +28,6 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void HardLevelCellOpensTheHardScreen()
-	{
-		Unlock(21);
-		Tap("Play", "Level21");
-		Assert.True(Shown("GamePlayScene"));
-		Assert.False(Shown("GamePlayEasyLevels"));
-		Assert.Equal("9", Text("MovesText"));
-	}
-
-	[Fact]
 	public void BackButtonsReturnAndSendTheEventOnlyWhilePlaying()
 	{
 		Unlock(21);
