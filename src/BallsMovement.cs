@@ -42,6 +42,7 @@ public class BallsMovement : MonoBehaviour
 	/// </summary>
 	void CheckToMoveBalls()
 	{
+		targetGameObject = null;
 		gObjects = PlaceBalls.SharedInstance().GetBallsPlaceholder();
 
 		for (int i = 0; i < gObjects.Length; i++)
@@ -65,6 +66,7 @@ public class BallsMovement : MonoBehaviour
 				indexesNeedToCheck[i] = getIndex(paths[i], index);
 			}
 		}
+		if (indexesNeedToCheck == null) { return; }
 
 		// When several reachable slots are empty, the last one found wins, because each match
 		// overwrites targetGameObject.
@@ -274,7 +276,7 @@ public class BallsMovement : MonoBehaviour
 	public void ResetStates()
 	{
 		targetGameObject = null;
-		paths.Clear();
+		paths = new List<string>();
 		indexesNeedToCheck = null;
 		gObjects = null;
 		index = 0;

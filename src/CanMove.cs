@@ -38,8 +38,9 @@ public class CanMove : MonoBehaviour
 
     void CheckToMoveBalls()
 	{
-		// The same search as in BallsMovement, but without the null guard. If no slot holds this
-		// car before the first move, indexesNeedToCheck is null here.
+		// The same search as in BallsMovement. If no slot holds this car before the first move,
+		// indexesNeedToCheck is null and nothing moves.
+		targetGameObject = null;
 		gObjects = PlaceCars.SharedInstance().GetCarsPlaceholder();
 
 		for (int i = 0; i < gObjects.Length; i++)
@@ -53,6 +54,7 @@ public class CanMove : MonoBehaviour
 				indexesNeedToCheck = new int[paths.Count];
 			}
 		}
+		if (indexesNeedToCheck == null) { return; }
 		for (int i = 0; i < indexesNeedToCheck.Length; i++)
 		{
 			indexesNeedToCheck[i] = getIndex(paths[i], index);
@@ -228,7 +230,7 @@ public class CanMove : MonoBehaviour
 	public void ResetStates()
 	{
 		targetGameObject = null;
-		paths.Clear();
+		paths = new List<string>();
 		indexesNeedToCheck = null;
 		gObjects = null;
 		index = 0;

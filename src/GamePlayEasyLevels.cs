@@ -320,9 +320,11 @@ public class GamePlayEasyLevels : MonoBehaviour {
 		if (UnityInAppsIntegration.isInitialized) {
 			loadingPanel.ShowLoadingPanelMessage ("Processing...");
 			UnityInAppsIntegration.THIS.BuyProductID (GameIDs.IN_APP_IDs [1]);
-		} else if (!UnityInAppsIntegration.isInitializing)
+		} else
 		{
-			UnityInAppsIntegration.THIS.InitializePurchasing ();
+			if (!UnityInAppsIntegration.isInitializing) {
+				UnityInAppsIntegration.THIS.InitializePurchasing ();
+			}
 
 			loadingPanel.ShowLoadingPanelMessage ("Initializing...");
 			// Replaces any earlier completion handler, so only the most recent press buys after

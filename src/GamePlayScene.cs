@@ -288,9 +288,11 @@ public class GamePlayScene : MonoBehaviour
 		if (UnityInAppsIntegration.isInitialized) {
 			loadingPanel.ShowLoadingPanelMessage ("Processing...");
 			UnityInAppsIntegration.THIS.BuyProductID (GameIDs.IN_APP_IDs [1]);
-		} else if (!UnityInAppsIntegration.isInitializing)
+		} else
 		{
-			UnityInAppsIntegration.THIS.InitializePurchasing ();
+			if (!UnityInAppsIntegration.isInitializing) {
+				UnityInAppsIntegration.THIS.InitializePurchasing ();
+			}
 
 			loadingPanel.ShowLoadingPanelMessage ("Initializing...");
 			// Only the latest handler survives; on failure the loading panel is closed.

@@ -51,8 +51,8 @@ public class LevelComplete : MonoBehaviour
 		}
 
 		HideLevelCompleteUI (delegate {
-			// Next starts the last unlocked level, which is assumed to be the one just unlocked.
-			int currlvl = GamePlayController.SharedController().GetLastUnlockLevel();
+			// Next starts the level after the one just played, the last level again past the end.
+			int currlvl = Math.Min(GamePlayController.SharedController().CurrentLevel + 1, GamePlayController.SharedController().GetLastUnlockLevel());
 			if(currlvl>20){
 				GamePlayController.SharedController().StartGameOnLevelPressed(currlvl);
 			}else{

@@ -22,8 +22,7 @@ public class LevelFail : MonoBehaviour
 
 		HideLevelFailedUI (delegate {
 			
-			// Restart and menu use CurrentLevel, as LevelComplete's do; only its Next uses the
-			// last unlocked level.
+			// Restart and menu use CurrentLevel, as LevelComplete's do.
 			int currlvl = GamePlayController.SharedController().CurrentLevel;
 
 			//Start Same Level

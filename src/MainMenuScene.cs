@@ -101,6 +101,7 @@ public class MainMenuScene : MonoBehaviour {
                  
                 playBtnTrans.DOScale(new Vector3(0.9f, 0.9f, 0.9f), 0.8f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
                 settingsBtnTrans.DOScale(1, duration).SetEase(Ease.OutBack);
+                RestorebtnTrans.DOScale(1, duration).SetEase(Ease.OutBack);
             });
 
         }).SetDelay(1);
@@ -322,17 +323,19 @@ public class MainMenuScene : MonoBehaviour {
         }
 
         SetLoadingPanel(true);
-        // Buys at once when store is ready; if it is still initializing, nothing happens and the
-        // loading panel stays up.
+        // Buys at once when store is ready; else it buys once initialization completes.
         if (UnityInAppsIntegration.isInitialized)
         {
             loadingPanel.ShowLoadingPanelMessage("Processing...");
             UnityInAppsIntegration.THIS.BuyProductID(GameIDs.IN_APP_IDs[1]);
         }
-        else if (!UnityInAppsIntegration.isInitializing)
+        else
         {
             loadingPanel.ShowLoadingPanelMessage("Initializing...");
-            UnityInAppsIntegration.THIS.InitializePurchasing();
+            if (!UnityInAppsIntegration.isInitializing)
+            {
+                UnityInAppsIntegration.THIS.InitializePurchasing();
+            }
             // Assignment replaces any earlier init callback rather than adding to it.
             UnityInAppsIntegration.InAppInitializationComplete = (result) =>
             {
@@ -383,29 +386,32 @@ public class MainMenuScene : MonoBehaviour {
         }
         
         SetLoadingPanel(true);
+        // Success marks the restore in prefs, hides the button and grants ad removal; the
+        // panel closes in either case.
+        UnityInAppsIntegration.OnRestorePurchaseComplete = (status, inAppID) =>
+        {
+            if (status == true)
+            {
+                PlayerPrefs.SetInt(RestorePurchasedPref, 1);
+                PlayerPrefs.Save();
+                HideRestoreButton();
+                GamePlayController.SharedController().OnNoAdsInAppCompleted();
+            }
+            SetLoadingPanel(false);
+
+        };
         if (UnityInAppsIntegration.isInitialized)
         {
             UnityInAppsIntegration.THIS.RestorePurchases();
             loadingPanel.ShowLoadingPanelMessage("Processing...");
-            // Success marks the restore in prefs, hides the button and grants ad removal; the
-            // panel closes in either case.
-            UnityInAppsIntegration.OnRestorePurchaseComplete = (status, inAppID) =>
-            {
-                if (status == true)
-                {
-                    PlayerPrefs.SetInt(RestorePurchasedPref, 1);
-                    PlayerPrefs.Save();
-                    HideRestoreButton();
-                    GamePlayController.SharedController().OnNoAdsInAppCompleted();
-                }
-                SetLoadingPanel(false);
-
-            };
         }
-        else if(!UnityInAppsIntegration.isInitializing)
+        else
         {
-            // After a late init the restore runs without setting OnRestorePurchaseComplete here.
-            UnityInAppsIntegration.THIS.InitializePurchasing();
+            // After a late init the restore runs with the handler set above.
+            if (!UnityInAppsIntegration.isInitializing)
+            {
+                UnityInAppsIntegration.THIS.InitializePurchasing();
+            }
             loadingPanel.ShowLoadingPanelMessage("Initializing...");
             UnityInAppsIntegration.InAppInitializationComplete = (result) =>
                 {

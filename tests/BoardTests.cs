@@ -35,14 +35,19 @@ public class BoardTests : GameTest
 	[Fact]
 	public void OneBallMovesAtATime()
 	{
-		Unlock(3);
-		Tap("Play", "Level3");
+		Unlock(6);
+		Tap("Play", "Level6");
 		Commands.Tap("BallBlue");
-		Commands.Tap("BallRed");
+		Commands.Tap("BallGreen");
 		Loop.Run(2);
 		Assert.Equal("BallBlue", At(0));
-		Assert.Equal("BallRed", At(2));
-		Assert.Equal("4", Text("MovesText"));
+		Assert.Equal("BallGreen", At(4));
+		Assert.Equal("8", Text("MovesText"));
+
+		// Blue took the circle Green was pressed for; Green has no empty circle in reach now.
+		Tap("BallGreen");
+		Assert.Equal(new[] { "BallBlue", "BallGreen" }, new[] { At(0), At(4) });
+		Assert.Equal("8", Text("MovesText"));
 	}
 
 	[Fact]
@@ -84,6 +89,16 @@ public class BoardTests : GameTest
 		Tap("BallRed");
 		Assert.Equal(new[] { "", "BallRed" }, new[] { At(1), At(2) });
 		Assert.Equal("8", Text("MovesText"));
+
+		// One car at a time: Green, pressed while Yellow takes its circle, then has none in reach.
+		Unlock(22);
+		Tap("Back", "Level22");
+		Commands.Tap("BallYellow");
+		Commands.Tap("BallGreen");
+		Loop.Run(2);
+		Tap("BallGreen");
+		Assert.Equal(new[] { "", "BallYellow", "BallGreen" }, new[] { At(3), At(4), At(5) });
+		Assert.Equal("18", Text("MovesText"));
 	}
 
 	[Fact]

@@ -33,6 +33,8 @@ public abstract class GameTest : IDisposable
 	protected void Restart()
 	{
 		Loop.Reset();
+		UnityInAppsIntegration.InAppInitializationComplete = null;
+		UnityInAppsIntegration.OnRestorePurchaseComplete = null;
 		Application.persistentDataPath = dataPath;
 		SceneBuilder.Build();
 		Loop.Run(3);

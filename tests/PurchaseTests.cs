@@ -46,10 +46,31 @@ public class PurchaseTests : GameTest
 	public void RestoreWithNothingToRestoreClosesTheLoadingPanel()
 	{
 		Tap("Settings");
+		Assert.Equal(Vector3.one, Commands.Find("Restore").transform.localScale);
 		PressAndWatchTheLoadingPanel("Restore");
 		Assert.Contains("Store: restore finished", Printed());
 		Assert.True(Shown("Restore"));
 		Assert.False(GamePlayController.HasRemoveAds());
+	}
+
+	[Fact]
+	public void RestoreBeforeTheStoreIsReadyRunsOnceItIs()
+	{
+		// The store did not come up at the start.
+		Tap("Settings");
+		UnityInAppsIntegration.isInitialized = false;
+		Assert.True(Commands.Tap("Restore"));
+		Loop.Run(2);
+		Assert.Contains("Store: restore finished", Printed());
+		Assert.False(Shown("LoadingPanel"));
+
+		// Pressed while the store is still coming up.
+		UnityInAppsIntegration.isInitialized = false;
+		UnityInAppsIntegration.THIS.InitializePurchasing();
+		Assert.True(Commands.Tap("Restore"));
+		Loop.Run(2);
+		Assert.Contains("Store: restore finished", Printed());
+		Assert.False(Shown("LoadingPanel"));
 	}
 
 	[Fact]
