@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Collections;
 
 /// <summary>
 /// Loads both level plists on startup and serves layouts by level number; lists stay empty until
