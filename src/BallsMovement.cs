@@ -252,21 +252,21 @@ public class BallsMovement : MonoBehaviour
     }
 
 	/// <summary>
-	/// Returns the last single digit in str that is not myIndex, and 0 if there is none. Example:
+	/// Returns the last single digit in path that is not myIndex, and 0 if there is none. Example:
 	/// "2-5" with myIndex 2 gives 5.
 	/// </summary>
-	int getIndex(string str, int myIndex)
+	int getIndex(string path, int myIndex)
     { 
-		int num = 0;
-        for (int i = 0; i < str.Length; i++)
+		int otherIndex = 0;
+        for (int i = 0; i < path.Length; i++)
         {
-			int num2 = (int)(str[i] - '0');
-			if (num2 >= 0 && num2 <= 9 && num2 != myIndex)
+			int digit = path[i] - '0';
+			if (digit >= 0 && digit <= 9 && digit != myIndex)
 			{
-				num = num2;
+				otherIndex = digit;
 			}
 		}
-		return num;
+		return otherIndex;
     }
 
 	/// <summary>

@@ -210,21 +210,21 @@ public class CanMove : MonoBehaviour
     }
 
 	/// <summary>
-	/// Returns the last digit in str that is not myIndex, or 0 if there is none. Example: "3-1"
+	/// Returns the last digit in path that is not myIndex, or 0 if there is none. Example: "3-1"
 	/// with myIndex 3 gives 1.
 	/// </summary>
-	int getIndex(string str, int myIndex)
+	int getIndex(string path, int myIndex)
     {
-		int num = 0;
-        for (int i = 0; i < str.Length; i++)
+		int otherIndex = 0;
+        for (int i = 0; i < path.Length; i++)
         {
-			int num2 = (int)(str[i] - '0');
-			if (num2 >= 0 && num2 <= 9 && num2 != myIndex)
+			int digit = path[i] - '0';
+			if (digit >= 0 && digit <= 9 && digit != myIndex)
 			{
-				num = num2;
+				otherIndex = digit;
 			}
 		}
-		return num;
+		return otherIndex;
     }
 
 	public void ResetStates()
