@@ -47,9 +47,9 @@ public class BallsMovement : MonoBehaviour
 
 		for (int i = 0; i < gObjects.Length; i++)
 		{
-			string s = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
+			string carNameAtMyLoc = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
 
-			if (this.name.Equals(s))
+			if (this.name.Equals(carNameAtMyLoc))
 			{
 				paths = gObjects[i].GetComponent<MyPaths>().myPaths;
 				index = gObjects[i].GetComponent<MyPaths>().myIndex;
@@ -76,8 +76,8 @@ public class BallsMovement : MonoBehaviour
 			{
 				if (indexesNeedToCheck[iNeed] == gObjects[iAll].GetComponent<MyPaths>().myIndex)
 				{
-					string str = gObjects[iAll].GetComponent<MyPaths>().CarNameAtMyLoc;
-					if (str.Length <= 0)
+					string carNameAtMyLoc = gObjects[iAll].GetComponent<MyPaths>().CarNameAtMyLoc;
+					if (carNameAtMyLoc.Length <= 0)
 					{
 						targetGameObject = gObjects[iAll];
 					}
@@ -107,7 +107,7 @@ public class BallsMovement : MonoBehaviour
 	{
 		if (targetGameObject != null)
 		{
-			GameObject partcleEffect = null;
+			GameObject particleEffect = null;
 			transform.DOMove(targetGameObject.transform.position, 0.35f, false)
 								.OnStart(() =>
 								{
@@ -116,17 +116,17 @@ public class BallsMovement : MonoBehaviour
 										SoundController.SharedController().PlayBallMoveSound();
 									}
 									
-									if (partcleEffect == null)
+									if (particleEffect == null)
 									{
 										// The first four characters of the object name are dropped
 										// to build the name of the particle prefab, so names must
 										// be at least four characters long.
-										string name = this.name.Remove(0, 4) + "LightBall";
-										partcleEffect = Instantiate(Resources.Load<GameObject>(name), Vector3.zero, Quaternion.identity);
-										partcleEffect.transform.SetParent(this.transform);
-										partcleEffect.transform.localScale = Vector3.one;
-										partcleEffect.transform.localPosition = Vector3.zero;
-										partcleEffect.GetComponent<ParticleSystem>().Play();
+										string prefabName = this.name.Remove(0, 4) + "LightBall";
+										particleEffect = Instantiate(Resources.Load<GameObject>(prefabName), Vector3.zero, Quaternion.identity);
+										particleEffect.transform.SetParent(this.transform);
+										particleEffect.transform.localScale = Vector3.one;
+										particleEffect.transform.localPosition = Vector3.zero;
+										particleEffect.GetComponent<ParticleSystem>().Play();
 									}
 								})
 								   .SetEase(Ease.Linear)
@@ -169,7 +169,7 @@ public class BallsMovement : MonoBehaviour
 										this.targetGameObject = null;
 
 										GamePlayController.IsAnyBallMoving = false;		
-										Destroy(partcleEffect);		
+										Destroy(particleEffect);		
 								   });
 		}
     }
@@ -187,20 +187,20 @@ public class BallsMovement : MonoBehaviour
 
 			if (i > 0 && GamePlayController.SharedController().CurrentLevel <= 20)
 			{
-				string ss = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
-				string ss2 = gObjects[i].GetComponent<MyPaths>().MyCarName;
+				string carNameAtMyLoc = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
+				string myCarName = gObjects[i].GetComponent<MyPaths>().MyCarName;
 
-				if (ss.Equals(ss2))
+				if (carNameAtMyLoc.Equals(myCarName))
 				{
 					count++;
 				}
 			}
 			else if (GamePlayController.SharedController().CurrentLevel > 20)
 			{
-				string ss = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
-				string ss2 = gObjects[i].GetComponent<MyPaths>().MyCarName;
+				string carNameAtMyLoc = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
+				string myCarName = gObjects[i].GetComponent<MyPaths>().MyCarName;
 
-				if (ss.Equals(ss2))
+				if (carNameAtMyLoc.Equals(myCarName))
 				{
 					count++;
 				}

@@ -45,9 +45,9 @@ public class CanMove : MonoBehaviour
 
 		for (int i = 0; i < gObjects.Length; i++)
 		{
-			string s = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
+			string carNameAtMyLoc = gObjects[i].GetComponent<MyPaths>().CarNameAtMyLoc;
 
-			if (this.name.Equals(s))
+			if (this.name.Equals(carNameAtMyLoc))
 			{
 				paths = gObjects[i].GetComponent<MyPaths>().myPaths;
 				index = gObjects[i].GetComponent<MyPaths>().myIndex;
@@ -66,8 +66,8 @@ public class CanMove : MonoBehaviour
 			{
 				if (indexesNeedToCheck[iNeed] == gObjects[iAll].GetComponent<MyPaths>().myIndex)
 				{
-					string str = gObjects[iAll].GetComponent<MyPaths>().CarNameAtMyLoc;
-					if (str.Length <= 0)
+					string carNameAtMyLoc = gObjects[iAll].GetComponent<MyPaths>().CarNameAtMyLoc;
+					if (carNameAtMyLoc.Length <= 0)
 					{
 						targetGameObject = gObjects[iAll];
 					}
@@ -98,7 +98,7 @@ public class CanMove : MonoBehaviour
 	{
 		if (targetGameObject != null)
 		{			 
-			GameObject partcleEffect = null;
+			GameObject particleEffect = null;
 			transform.DOMove(targetGameObject.transform.position, 0.35f, false)
 								.OnStart(() =>
 								{
@@ -107,16 +107,16 @@ public class CanMove : MonoBehaviour
 										SoundController.SharedController().PlayBallMoveSound();
 									}
 									
-									if (partcleEffect == null)
+									if (particleEffect == null)
 									{
 										// The prefab name is the object name without its first
 										// four characters plus "LightBall".
-										string name = this.name.Remove(0, 4) + "LightBall";
-										partcleEffect = Instantiate(Resources.Load<GameObject>(name), Vector3.zero, Quaternion.identity);
-										partcleEffect.transform.SetParent(this.transform);
-										partcleEffect.transform.localScale = Vector3.one;
-										partcleEffect.transform.localPosition = Vector3.zero;
-										partcleEffect.GetComponent<ParticleSystem>().Play();
+										string prefabName = this.name.Remove(0, 4) + "LightBall";
+										particleEffect = Instantiate(Resources.Load<GameObject>(prefabName), Vector3.zero, Quaternion.identity);
+										particleEffect.transform.SetParent(this.transform);
+										particleEffect.transform.localScale = Vector3.one;
+										particleEffect.transform.localPosition = Vector3.zero;
+										particleEffect.GetComponent<ParticleSystem>().Play();
 									}
 								})
                                     .SetEase(Ease.Linear)
@@ -146,7 +146,7 @@ public class CanMove : MonoBehaviour
 										this.targetGameObject = null;
 
 										GamePlayController.IsAnyBallMoving = false;
-										Destroy(partcleEffect);
+										Destroy(particleEffect);
 								   });
 		}
 	}
