@@ -106,7 +106,7 @@ public class MainMenuScene : MonoBehaviour {
 
         }).SetDelay(1);
 
-        float scale = 1.0f;
+        float delay = 1.0f;
         float secDuration = 0.35f;
        
         // Balls scale in one after another starting after one second; the chain indexes balls 0 to
@@ -159,7 +159,7 @@ public class MainMenuScene : MonoBehaviour {
                     });
                 });
             });
-        }).SetDelay(scale);        
+        }).SetDelay(delay);        
     }
 
     /// <summary>
