@@ -64,14 +64,14 @@ public class LevelsData : MonoBehaviour
             readPath2 = filePath2;
         }
 
-        WWW www = new WWW(readPath1);
-        WWW www1 = new WWW(readPath2);
+        WWW www1 = new WWW(readPath1);
+        WWW www2 = new WWW(readPath2);
 
-        while (!www.isDone)
+        while (!www1.isDone)
         {
             yield return null;
         }
-        while (!www1.isDone)
+        while (!www2.isDone)
         {
             yield return null;
         }
@@ -79,8 +79,8 @@ public class LevelsData : MonoBehaviour
 
         // Overwrites any earlier copy each launch, so edits to the bundled files always take
         // effect.
-        File.WriteAllText(destination1, www.text);
-        File.WriteAllText(destination2, www1.text);
+        File.WriteAllText(destination1, www1.text);
+        File.WriteAllText(destination2, www2.text);
 
 
         Callback();
