@@ -162,8 +162,7 @@ public class GamePlayEasyLevels : MonoBehaviour {
 	}
 
 	public Path[] GetAllPaths() {
-		Path[] paths = GetComponentsInChildren<Path> ();
-		return paths;
+		return GetComponentsInChildren<Path> ();
 	}
 
 

@@ -40,8 +40,7 @@ public class GamePlayScene : MonoBehaviour
 
 
 	public Path[] GetAllPaths() {
-		Path[] paths = GetComponentsInChildren<Path> ();
-		return paths;
+		return GetComponentsInChildren<Path> ();
 	}
 
 	void OnEnable(){

@@ -232,8 +232,7 @@ public class LevelsData : MonoBehaviour
     public Levels GetLevelData(int levelNumber)
     {
         levelNumber = levelNumber - 21;
-        Levels level = levelsList[levelNumber];
-        return level;
+        return levelsList[levelNumber];
     }
 
     /// <summary>
@@ -241,8 +240,7 @@ public class LevelsData : MonoBehaviour
     /// </summary>
     public LevelsDataNewFormat GetLevelsDataNewFormat(int levelNumber)
     {
-        LevelsDataNewFormat level = levelsListNewFormatList[levelNumber-1];
-        return level;
+        return levelsListNewFormatList[levelNumber-1];
     }
 }
 
