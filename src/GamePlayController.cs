@@ -196,7 +196,7 @@ public class GamePlayController : MonoBehaviour
 
 	public void SetMovesText()
 	{
-		Component screen = CurrentLevel > 20 ? (Component)gamePlayScene : gamePlayEasyLevels;
+		Component screen = CurrentLevel > 20 ? gamePlayScene : gamePlayEasyLevels;
 		FindDeepChildTransform.FindChildTransform(screen.transform, "MovesText").GetComponent<Text>().text = NumberOfMoves.ToString();
 	}
 
